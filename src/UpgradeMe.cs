@@ -80,7 +80,7 @@ namespace PicBatProcess
                     Directory.CreateDirectory(Path.GetDirectoryName(newExePath));
                 }
                 File.Move(e.UserState.ToString(), newExePath);
-                MessageBox.Show("最新版文件路径： " + e.UserState.ToString());
+                MessageBox.Show("最新版文件路径： " + newExePath);
                 this.Close();
             }
             catch (Exception)
