@@ -137,6 +137,7 @@ namespace PicBatProcess
             // 
             // cbPicFormats
             // 
+            this.cbPicFormats.DropDownStyle = ComboBoxStyle.DropDownList;
             this.cbPicFormats.Font = new Font("宋体", 12F);
             this.cbPicFormats.FormattingEnabled = true;
             this.cbPicFormats.Location = new Point(109, 4);

@@ -99,7 +99,13 @@ namespace PicBatProcess
             // (440, 273) in a 528x328 box.
             g.DrawImage(img, 0, 0, picRotate.Width / 3, picRotate.Height / 3);    //画出旋转的图像
 
+            //释放上一次的预览位图，原图img留给确定和取消释放
+            Image oldImage = picRotate.Image;
             picRotate.Image = bitmap;
+            if (oldImage != null && oldImage != img)
+            {
+                oldImage.Dispose();
+            }
             g.Dispose();
             g = null;
         }

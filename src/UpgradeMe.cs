@@ -74,19 +74,29 @@ namespace PicBatProcess
         {
             try
             {
+                //下载失败或取消时不替换文件
+                if (e.Error != null)
+                {
+                    MessageBox.Show(e.Error.Message);
+                    return;
+                }
                 string newExePath = Application.StartupPath + "\\PicBatProcess\\PicBatProcess.exe";
                 if (!Directory.Exists(Path.GetDirectoryName(newExePath)))
                 {
                     Directory.CreateDirectory(Path.GetDirectoryName(newExePath));
                 }
+                //替换上次升级留下的文件
+                if (File.Exists(newExePath))
+                {
+                    File.Delete(newExePath);
+                }
                 File.Move(e.UserState.ToString(), newExePath);
                 MessageBox.Show("最新版文件路径： " + newExePath);
                 this.Close();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                
-                
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -153,6 +163,8 @@ namespace PicBatProcess
 
                     }
                 }
+                //网站版本比本地旧
+                return true;
             }
 
             return false;

@@ -64,37 +64,63 @@ namespace PicBatProcess.Tests
         }
 
         [Fact]
-        public void UpdateMe_PutsServedProgramUnderStartupPath()
+        public void UpdateMe_PutsServedProgramUnderStartupPath_InPlaceOfEarlierUpdate()
         {
             File.WriteAllText(Path.Combine(strSiteDir, "Version.txt"), "1.0.0.1");
             File.WriteAllText(Path.Combine(strSiteDir, "PicBatProcess.exe"), "new build");
             string strNewExe = Path.Combine(Application.StartupPath, "PicBatProcess", "PicBatProcess.exe");
             File.Delete(strNewExe);
 
+            RunUpdateMe();
+            string strText = File.ReadAllText(strNewExe);
+
+            File.WriteAllText(Path.Combine(strSiteDir, "PicBatProcess.exe"), "newer build");
+            RunUpdateMe();
+            string strNewerText = File.ReadAllText(strNewExe);
+            File.Delete(strNewExe);
+
+            Assert.Equal("new build", strText);
+            Assert.Equal("newer build", strNewerText);
+        }
+
+        [Fact]
+        public void UpdateMe_FailedDownload_PutsNothingUnderStartupPath()
+        {
+            File.WriteAllText(Path.Combine(strSiteDir, "Version.txt"), "1.0.0.1");
+            string strNewExe = Path.Combine(Application.StartupPath, "PicBatProcess", "PicBatProcess.exe");
+            File.Delete(strNewExe);
+
+            RunUpdateMe();
+
+            Assert.False(File.Exists(strNewExe));
+        }
+
+        /// <summary>
+        /// 运行UpdateMe并关闭弹出的消息框；消息框之后或30秒后关闭窗体
+        /// </summary>
+        private static void RunUpdateMe()
+        {
             UpgradeMe frm = new UpgradeMe();
             DateTime deadline = DateTime.Now.AddSeconds(30);
+            bool bShownBox = false;
             using (Timer timer = new Timer { Interval = 200 })
             {
-                // 关闭UpdateMe弹出的消息框；下载失败时到期关闭窗体
                 timer.Tick += (s, e) =>
                 {
+                    if (bShownBox || DateTime.Now > deadline)
+                    {
+                        frm.Close();
+                    }
                     foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f != frm).ToList())
                     {
                         box.Close();
-                    }
-                    if (DateTime.Now > deadline)
-                    {
-                        frm.Close();
+                        bShownBox = true;
                     }
                 };
                 frm.Shown += (s, e) => frm.UpdateMe();
                 timer.Start();
                 Application.Run(frm);
             }
-
-            string strText = File.ReadAllText(strNewExe);
-            File.Delete(strNewExe);
-            Assert.Equal("new build", strText);
         }
     }
 }
