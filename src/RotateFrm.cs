@@ -130,7 +130,7 @@ namespace PicBatProcess
         /// </summary>
         /// <param name="index"></param>
         /// <returns></returns>
-        private RotateFlipType GetRoteFlipType(int index)
+        private RotateFlipType GetRotateFlipType(int index)
         {
             // Indexes outside 0 to 11 fall through and give no rotation and no flip.
             RotateFlipType type = RotateFlipType.RotateNoneFlipNone;
