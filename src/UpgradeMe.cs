@@ -53,7 +53,7 @@ namespace PicBatProcess
             WebClient wc = new WebClient();
             wc.DownloadFileCompleted += new System.ComponentModel.AsyncCompletedEventHandler(wc_DownloadFileCompleted);
             wc.DownloadProgressChanged += new DownloadProgressChangedEventHandler(wc_DownloadProgressChanged);
-            wc.DownloadFileAsync(new Uri(updateMeFilePath), newExePath, (object)newExePath);
+            wc.DownloadFileAsync(new Uri(updateMeFilePath), newExePath, newExePath);
 
         }
         void wc_DownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e)
